@@ -27,7 +27,7 @@ namespace velbevel
             Radius = 1;
             ScoreValue = 1000;
             ModelScale = 0.15f;
-            headingD = Utils.RandomInt(0, 359);
+            heading = Utils.RandomInt(0, 359);
             Velocity = 0.8f;
             IsRadarVisible = true;
             RadarColour = Color.DarkGreen;
@@ -44,7 +44,7 @@ namespace velbevel
 
                 if (this.TicksBeforeRebirth == 0)
                 {
-                    this.headingD = Utils.RandomInt(0, 359);
+                    this.heading = Utils.RandomInt(0, 359);
                     this.modelScaleTick = 0;
                     birthTick = 0;
                     this.Position = Utils.RandomVector3XYZ(-22f, 22f, -22f, 22f, 0, 0);
@@ -89,7 +89,7 @@ namespace velbevel
 
                             ge.Particles.AddParticle(Particle.eParticleType.Point,
                                 Position,
-                                -Utils.Dir360[Utils.RandomHeading360(headingD, -10, 10)],
+                                -Utils.Dir360[Utils.RandomHeading360(heading, -10, 10)],
                                 Utils.RandomFloat(0.1f, 0.2f), 0, 0,
                                 Utils.RandomInt(140, 160), // duration
                                 c,
@@ -131,7 +131,7 @@ namespace velbevel
                                 {
                                     this.spaceGuardLinedUp = 0;
                                     GeometronBullet bullet = new GeometronBullet(this.ge);
-                                    bullet.Position = this.Position + Utils.Dir360[this.headingD] * 1.4f;
+                                    bullet.Position = this.Position + Utils.Dir360[this.heading] * 1.4f;
                                     
                                     bullet.AddWaypoint(this.spaceGuard.Position);
 
@@ -201,10 +201,10 @@ namespace velbevel
                     {
                         Velocity = 0.4f;
                         Vector3 newPos = Position;
-                        int newHead = headingD;
+                        int newHead = heading;
                         // Only Rotation is taken from the computed heading. newPos is thrown away,
                         // so the Baiter turns toward the player but does not move during birth.
-                        CalcNewPositionAndHeading(this.Position, this.WayPoints[0], this.headingD, Velocity * 0.04f, ref newPos, ref newHead);
+                        CalcNewPositionAndHeading(this.Position, this.WayPoints[0], this.heading, Velocity * 0.04f, ref newPos, ref newHead);
 
                         // Converts degrees to radians (0.017453292 ≈ π/180), with a -90° offset so
                         // heading 0 matches the model's orientation.
@@ -216,8 +216,8 @@ namespace velbevel
                 // behind the ship at 0.6 units along the reversed heading.
                 if (Utils.RandomFloat(0, 1f) < 0.3f)
                 {
-                    int r = RandomHeading(this.headingD, -30, 30);
-                    Vector3 exhaustPos = Position - Utils.Dir360[headingD] * 0.6f;
+                    int r = RandomHeading(this.heading, -30, 30);
+                    Vector3 exhaustPos = Position - Utils.Dir360[heading] * 0.6f;
 
                     if (Utils.RandomFloat(0, 1f) < 0.5f)
                     {

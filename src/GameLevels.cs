@@ -285,6 +285,7 @@ namespace velbevel
             waitTutorialEvent = false;
 
             NumLifeBoats = 0;
+            level.Clear();
 
             string levelStr = null;
             // An unknown level name leaves levelStr null. Lines are split on CRLF only, so a
@@ -302,6 +303,7 @@ namespace velbevel
             LevelTick = 0;
             currentLevelIndex = 0;
             waitTutorialEvent = false;
+            level.Clear();
             string temp2;
             // Each line is read with ReadLine. The EndOfStream test matters only once ReadLine has
             // already returned null.
@@ -325,6 +327,7 @@ namespace velbevel
             else
                 if (line.Length > 0 && line.IndexOf("//", 0) != 0)
                 {
+                    level.Add(line);
                     // A "repeat N" line makes the next content line build N separate objects. A
                     // line such as "repeat 5" before a lander line adds five landers, and each one
                     // draws its own random values from any "a..b" ranges.

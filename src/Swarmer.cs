@@ -29,7 +29,7 @@ namespace velbevel
             ModelScale = 0.03f;
             // The starting heading is a random whole-degree value in the 0–359 range, and it is
             // also used for the exhaust particle directions.
-            j = Utils.RandomInt(0, 359);
+            heading = Utils.RandomInt(0, 359);
             Velocity = 0.1f;
             RadarColour = Color.Red;
             IsRadarVisible = true;
@@ -71,7 +71,7 @@ namespace velbevel
                         }
                         ge.Particles.AddParticle(Particle.eParticleType.Point,
                             Position,
-                            -Utils.Dir360[Utils.RandomHeading360(j, -10, 10)],
+                            -Utils.Dir360[Utils.RandomHeading360(heading, -10, 10)],
                             Utils.RandomFloat(0.1f, 0.2f),// velocity
                             0,
                             0,
@@ -149,10 +149,10 @@ namespace velbevel
                 {
                     Velocity = 0.4f;
                     Vector3 X = Position;
-                    int newHeading = j;
+                    int newHeading = heading;
                     // Birth movement uses 0.4 × 0.04 = 0.016 units a frame. Velocity keeps the
                     // value 0.4 from then on and is used after birth.
-                    CalcNewPositionAndHeading(Position, WayPoints[0], j, Velocity * 0.04f, ref X, ref newHeading);
+                    CalcNewPositionAndHeading(Position, WayPoints[0], heading, Velocity * 0.04f, ref X, ref newHeading);
 
                     // we want the rotation to traverse the 0/360 discontinuity, thus the calculation above - what it does will mean
                     // that rotating a model will take deterministic amounts of time between headings

@@ -270,6 +270,7 @@ namespace XNASkeleton
                         ge.Camera.Reset();
                         gameIntro = null;
                         gameIntro = new GameIntro(ge);
+                        gameIntro.Title += new StringDelegate(play_Title);
                     }
                     gameIntro.Update(gameTime);
                     break;

@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using velbevel;
+using Xunit;
+
+namespace DefenderTron.Tests
+{
+    public class HighScoreTests
+    {
+        [Fact]
+        public void AScoreThatMakesTheTableIsEnteredSavedAndReadBackAtTheNextStart()
+        {
+            File.Delete(RunningGame.SaveFile);
+            using (RunningGame game = PlayTests.Play("1"))
+            {
+                game.Ge.SpaceGuard.Score = 5500;
+                PlayTests.DestroyShip(game);
+                PlayTests.DestroyShip(game);
+                PlayTests.DestroyShip(game);
+
+                DrawTextEnterHighScore entry = game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>().Single();
+                entry.PlayerNameEntered = "ABC";
+                entry.Click(entry, "Back To Menu");
+                game.Frames(1);
+                Assert.Equal("Title", game.State);
+            }
+
+            using (Stream stream = File.OpenRead(RunningGame.SaveFile))
+            {
+                HiScores saved = (HiScores)new XmlSerializer(typeof(HiScores)).Deserialize(stream);
+                Assert.Equal(10, saved.PlayerScores.Count);
+                Assert.Equal("ABC", saved.PlayerScores[5].Name);
+                Assert.Equal(5500, saved.PlayerScores[5].Score);
+            }
+
+            using (RunningGame game = new RunningGame())
+            {
+                Assert.Equal("ABC", game.Ge.HighScores.PlayerScores[5].Name);
+            }
+            File.Delete(RunningGame.SaveFile);
+        }
+
+        [Fact]
+        public void AScoreTooLowForTheTableGetsNoEntry()
+        {
+            using (RunningGame game = PlayTests.Play("1"))
+            {
+                game.Ge.SpaceGuard.Score = 100;
+                PlayTests.DestroyShip(game);
+                PlayTests.DestroyShip(game);
+                PlayTests.DestroyShip(game);
+
+                Assert.Empty(game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>());
+            }
+        }
+    }
+}

@@ -1,0 +1,75 @@
+using System.IO;
+using velbevel;
+using Xunit;
+
+namespace DefenderTron.Tests
+{
+    public class MenuTests
+    {
+        [Fact]
+        public void StartReachesTheTitleWithItsScriptAndTheScoresLoaded()
+        {
+            File.Delete(RunningGame.SaveFile);
+            using (RunningGame game = new RunningGame())
+            {
+                Assert.Equal("Title", game.State);
+                Assert.Equal("Title", game.Ge.CurrentLevel.Name);
+                Assert.Equal(5, game.Ge.CurrentLevel.LevelItems.Count);
+                Assert.Equal(10, game.Ge.HighScores.PlayerScores.Count);
+            }
+        }
+
+        [Theory]
+        [InlineData("Tutorial", "Tutorial")]
+        [InlineData("High Scores", "HighScores")]
+        [InlineData("Intro", "Intro")]
+        [InlineData("1", "Game")]
+        public void EachMenuLabelSwitchesMainsScreen(string label, string state)
+        {
+            using (RunningGame game = new RunningGame())
+            {
+                RunningGame.Field<GameTitle>(game.Main, "gameTitle").ClickedPart(null, label);
+                game.Frames(2);
+                Assert.Equal(state, game.State);
+            }
+        }
+
+        [Fact]
+        public void ExitClosesTheGame()
+        {
+            using (RunningGame game = new RunningGame())
+            {
+                RunningGame.Field<GameTitle>(game.Main, "gameTitle").ClickedPart(null, "Exit");
+                game.Frames(1);
+                // MonoGame's SDL platform ends its run loop once this count is set.
+                object platform = RunningGame.Field<object>(game.Main, "Platform");
+                Assert.Equal(1, RunningGame.Field<int>(platform, "_isExiting"));
+            }
+        }
+
+        [Fact]
+        public void HighScoresAndIntroReturnToTheTitle()
+        {
+            using (RunningGame game = new RunningGame())
+            {
+                GameTitle title = RunningGame.Field<GameTitle>(game.Main, "gameTitle");
+                title.ClickedPart(null, "High Scores");
+                game.Frames(2);
+                RunningGame.Field<GameHighScore>(game.Main, "gameHighScores").ClickedPart(null, "Back To Menu");
+                game.Frames(1);
+                Assert.Equal("Title", game.State);
+
+                // Main builds a new GameIntro each time the intro opens.
+                for (int i = 0; i < 2; i++)
+                {
+                    title.ClickedPart(null, "Intro");
+                    game.Frames(2);
+                    Assert.Equal("Intro", game.Ge.CurrentLevel.Name);
+                    RunningGame.Field<GameIntro>(game.Main, "gameIntro").ClickedPart(null, "Back To Menu");
+                    game.Frames(1);
+                    Assert.Equal("Title", game.State);
+                }
+            }
+        }
+    }
+}
