@@ -210,6 +210,10 @@ namespace velbevel
         {
             ge.Graphics.GraphicsDevice.Clear(ClearOptions.DepthBuffer | ClearOptions.Target, Color.Black, 1.0f, 0);
 
+            // Main draws the tutorial once before it resets it, in the frame the menu is clicked.
+            if (radar == null)
+                return;
+
             if (gameOverTick > 0)
             {
                 ge.Device.BlendState = BlendState.Opaque;

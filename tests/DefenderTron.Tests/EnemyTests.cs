@@ -22,7 +22,7 @@ namespace DefenderTron.Tests
         [Fact]
         public void HeadingTurnsTheShorterWayRoundZero()
         {
-            using (RunningGame game = PlayTests.Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 Lander lander = new Lander(game.Ge);
                 int up = Turn(lander, 350, Utils.Dir360[10]);
@@ -36,7 +36,7 @@ namespace DefenderTron.Tests
         [Fact]
         public void OnlyAnActiveBornEnemyInTheRectangleHitsTheShip()
         {
-            using (RunningGame game = PlayTests.Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 Lander lander = new Lander(game.Ge) { Position = new Vector3(1.5f, 0, 0) };
                 int shield = 0;
@@ -53,14 +53,14 @@ namespace DefenderTron.Tests
         [Fact]
         public void AShotPodBurstsIntoSwarmersAndIsGone()
         {
-            using (RunningGame game = PlayTests.Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 GameEngine ge = game.Ge;
                 Pod pod = new Pod(ge) { Position = new Vector3(5, 5, 0), Active = true };
                 bool destroyed = false;
                 pod.Destroyed = part => destroyed = true;
                 ge.CurrentLevel.LevelItems.Add(pod);
-                PlayTests.Shoot(ge, pod);
+                game.Shoot(pod);
                 game.Frames(2);
 
                 Assert.Equal(pod.ScoreValue, ge.SpaceGuard.Score);
@@ -75,7 +75,7 @@ namespace DefenderTron.Tests
         [Fact]
         public void ALanderThatTakesAHumanoidBecomesAMutant()
         {
-            using (RunningGame game = PlayTests.Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 GameEngine ge = game.Ge;
                 ge.CurrentLevel.LevelItems.RemoveAll(i => i is Humanoid || i is Geometron);

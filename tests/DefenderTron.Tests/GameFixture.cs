@@ -37,6 +37,53 @@ namespace DefenderTron.Tests
             get { return Field<object>(Main, "gameState").ToString(); }
         }
 
+        /// <summary>
+        /// Clicks a title menu label the way a player does: inside a frame, whose Draw then shows
+        /// the new screen before the next Update resets it.
+        /// </summary>
+        public void ClickTitle(string label)
+        {
+            Field<GameTitle>(Main, "gameTitle").ClickedPart(null, label);
+            typeof(XNASkeleton.Main).GetMethod("Draw", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Main, new object[] { new GameTime() });
+            Frames(2);
+        }
+
+        public static RunningGame Play(string label)
+        {
+            RunningGame game = new RunningGame();
+            game.ClickTitle(label);
+            return game;
+        }
+
+        /// <summary>
+        /// A shot from the ship placed so that its next move lands on the target.
+        /// </summary>
+        public void Shoot(Blob3D target)
+        {
+            SpaceGuardBullet bullet = new SpaceGuardBullet(Ge, 0);
+            bullet.Position = target.Position - new Vector3(bullet.Velocity, 0, 0);
+            bullet.Active = true;
+            Ge.CurrentLevel.LevelItems.Add(bullet);
+        }
+
+        /// <summary>
+        /// An enemy shot on the ship for each point of its shield, then frames until it is back or
+        /// the game is over.
+        /// </summary>
+        public void DestroyShip()
+        {
+            for (int i = 0; i < SpaceGuard.DEFAULT_SHIELD && Ge.SpaceGuard.Active; i++)
+            {
+                GeometronBullet shot = new GeometronBullet(Ge);
+                shot.Position = Ge.SpaceGuard.Position;
+                shot.Active = true;
+                Ge.CurrentLevel.LevelItems.Add(shot);
+                Frames(61);
+            }
+            Assert.False(Ge.SpaceGuard.Active);
+            Frames(125);
+        }
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)

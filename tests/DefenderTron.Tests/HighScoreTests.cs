@@ -12,12 +12,12 @@ namespace DefenderTron.Tests
         public void AScoreThatMakesTheTableIsEnteredSavedAndReadBackAtTheNextStart()
         {
             File.Delete(RunningGame.SaveFile);
-            using (RunningGame game = PlayTests.Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 game.Ge.SpaceGuard.Score = 5500;
-                PlayTests.DestroyShip(game);
-                PlayTests.DestroyShip(game);
-                PlayTests.DestroyShip(game);
+                game.DestroyShip();
+                game.DestroyShip();
+                game.DestroyShip();
 
                 DrawTextEnterHighScore entry = game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>().Single();
                 entry.PlayerNameEntered = "ABC";
@@ -44,12 +44,12 @@ namespace DefenderTron.Tests
         [Fact]
         public void AScoreTooLowForTheTableGetsNoEntry()
         {
-            using (RunningGame game = PlayTests.Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 game.Ge.SpaceGuard.Score = 100;
-                PlayTests.DestroyShip(game);
-                PlayTests.DestroyShip(game);
-                PlayTests.DestroyShip(game);
+                game.DestroyShip();
+                game.DestroyShip();
+                game.DestroyShip();
 
                 Assert.Empty(game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>());
             }

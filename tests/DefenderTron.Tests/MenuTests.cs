@@ -28,8 +28,7 @@ namespace DefenderTron.Tests
         {
             using (RunningGame game = new RunningGame())
             {
-                RunningGame.Field<GameTitle>(game.Main, "gameTitle").ClickedPart(null, label);
-                game.Frames(2);
+                game.ClickTitle(label);
                 Assert.Equal(state, game.State);
             }
         }
@@ -52,9 +51,7 @@ namespace DefenderTron.Tests
         {
             using (RunningGame game = new RunningGame())
             {
-                GameTitle title = RunningGame.Field<GameTitle>(game.Main, "gameTitle");
-                title.ClickedPart(null, "High Scores");
-                game.Frames(2);
+                game.ClickTitle("High Scores");
                 RunningGame.Field<GameHighScore>(game.Main, "gameHighScores").ClickedPart(null, "Back To Menu");
                 game.Frames(1);
                 Assert.Equal("Title", game.State);
@@ -62,8 +59,7 @@ namespace DefenderTron.Tests
                 // Main builds a new GameIntro each time the intro opens.
                 for (int i = 0; i < 2; i++)
                 {
-                    title.ClickedPart(null, "Intro");
-                    game.Frames(2);
+                    game.ClickTitle("Intro");
                     Assert.Equal("Intro", game.Ge.CurrentLevel.Name);
                     RunningGame.Field<GameIntro>(game.Main, "gameIntro").ClickedPart(null, "Back To Menu");
                     game.Frames(1);

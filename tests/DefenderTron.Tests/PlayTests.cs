@@ -7,47 +7,10 @@ namespace DefenderTron.Tests
 {
     public class PlayTests
     {
-        public static RunningGame Play(string label)
-        {
-            RunningGame game = new RunningGame();
-            RunningGame.Field<GameTitle>(game.Main, "gameTitle").ClickedPart(null, label);
-            game.Frames(2);
-            return game;
-        }
-
-        /// <summary>
-        /// A shot from the ship placed so that its next move lands on the target.
-        /// </summary>
-        public static void Shoot(GameEngine ge, Blob3D target)
-        {
-            SpaceGuardBullet bullet = new SpaceGuardBullet(ge, 0);
-            bullet.Position = target.Position - new Vector3(bullet.Velocity, 0, 0);
-            bullet.Active = true;
-            ge.CurrentLevel.LevelItems.Add(bullet);
-        }
-
-        /// <summary>
-        /// An enemy shot on the ship for each point of its shield, then frames until it is back or
-        /// the game is over.
-        /// </summary>
-        public static void DestroyShip(RunningGame game)
-        {
-            for (int i = 0; i < SpaceGuard.DEFAULT_SHIELD && game.Ge.SpaceGuard.Active; i++)
-            {
-                GeometronBullet shot = new GeometronBullet(game.Ge);
-                shot.Position = game.Ge.SpaceGuard.Position;
-                shot.Active = true;
-                game.Ge.CurrentLevel.LevelItems.Add(shot);
-                game.Frames(61);
-            }
-            Assert.False(game.Ge.SpaceGuard.Active);
-            game.Frames(125);
-        }
-
         [Fact]
         public void ShootingALevelsEnemiesOpensTheGateThatLoadsTheNextLevel()
         {
-            using (RunningGame game = Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
                 GameEngine ge = game.Ge;
                 Assert.Equal("Level 1", ge.CurrentLevel.Name);
@@ -58,7 +21,7 @@ namespace DefenderTron.Tests
                     Geometron target = ge.CurrentLevel.LevelItems.OfType<Geometron>().FirstOrDefault(g => g.Active);
                     if (target != null)
                     {
-                        Shoot(ge, target);
+                        game.Shoot(target);
                         expected += target.ScoreValue;
                     }
                     game.Frames(1);
@@ -79,12 +42,12 @@ namespace DefenderTron.Tests
         [Fact]
         public void LosingTheLastLifeShowsGameOverThenTheTitle()
         {
-            using (RunningGame game = Play("1"))
+            using (RunningGame game = RunningGame.Play("1"))
             {
-                DestroyShip(game);
+                game.DestroyShip();
                 Assert.True(game.Ge.SpaceGuard.Active);
-                DestroyShip(game);
-                DestroyShip(game);
+                game.DestroyShip();
+                game.DestroyShip();
                 Assert.Equal("Game", game.State);
                 game.Frames(300);
                 Assert.Equal("Title", game.State);

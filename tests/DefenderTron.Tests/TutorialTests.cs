@@ -14,7 +14,7 @@ namespace DefenderTron.Tests
         [Fact]
         public void TheTutorialWaitsForTheShipToMoveThenRunsOn()
         {
-            using (RunningGame game = PlayTests.Play("Tutorial"))
+            using (RunningGame game = RunningGame.Play("Tutorial"))
             {
                 GameEngine ge = game.Ge;
                 Assert.Equal("Tutorial", ge.CurrentLevel.Name);
@@ -35,7 +35,7 @@ namespace DefenderTron.Tests
         [Fact]
         public void AnotherEventLeavesTheTutorialWaiting()
         {
-            using (RunningGame game = PlayTests.Play("Tutorial"))
+            using (RunningGame game = RunningGame.Play("Tutorial"))
             {
                 GameEngine ge = game.Ge;
                 ge.GameLevels.Event("fire");
