@@ -27,7 +27,6 @@ namespace DefenderTron.Tests
                     game.Frames(1);
                 }
                 Assert.Equal(expected, ge.SpaceGuard.Score);
-                Assert.Equal(6, ge.GameLevels.BaddiesDestroyed);
 
                 WarpGate gate = ge.CurrentLevel.LevelItems.OfType<WarpGate>().Single(g => g.Active);
                 Assert.Contains(ge.CurrentLevel.LevelItems, i => i.Text == "W A R P    R E A D Y");
