@@ -45,6 +45,7 @@ namespace velbevel
         }
 
         private Model model;
+        private Matrix[] transforms;
 
         public Blob3D()
         {
@@ -63,6 +64,8 @@ namespace velbevel
         public void Load(ContentManager content, string modelName)
         {
             model = content.Load<Model>(modelName);
+            transforms = new Matrix[model.Bones.Count];
+            model.CopyAbsoluteBoneTransformsTo(transforms);
         }
 
         public virtual void Update()
@@ -89,9 +92,6 @@ namespace velbevel
                 * Matrix.CreateRotationY(rotation.Y)
                 * Matrix.CreateRotationZ(rotation.Z)
                 * Matrix.CreateTranslation(Position);
-
-            Matrix[] transforms = new Matrix[model.Bones.Count];
-            model.CopyAbsoluteBoneTransformsTo(transforms);
 
             foreach (ModelMesh mesh in model.Meshes)
             {

@@ -21,6 +21,7 @@ namespace velbevel
             sparkles = new BackgroundSparkles(ge);
             ge.Camera.Reset();
             ge.Camera.Position.Z = 80;
+            ge.Camera.Update(0, 0);
             ge.GameLevels.LoadLevelFromString("Intro", ClickedPart);
         }
 
@@ -35,7 +36,6 @@ namespace velbevel
 
         public void Update(GameTime gameTime)
         {
-            ge.Camera.Update(0, 0);
             ge.GameLevels.Update();
         }
 

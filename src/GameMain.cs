@@ -41,6 +41,7 @@ namespace velbevel
         {
             this.ge = ge;
             ge.GameLevels.LevelComplete += new IntDelegate(GameLevels_LevelComplete);
+            border = new RectBorder(ge, consts.PF_RIGHT - consts.PF_LEFT, consts.PF_TOP - consts.PF_BOTTOM, 0, 0, 0.25f, Color.SteelBlue);
         }
 
         public void ResetToLevel(int level)
@@ -80,7 +81,6 @@ namespace velbevel
             ge.GameLevels.LoadLevelFromString(name, null);
             ge.SpaceGuard.Score = score;
             radar = new Radar(ge, ge.SpaceGuard);
-            border = new RectBorder(ge, consts.PF_RIGHT - consts.PF_LEFT, consts.PF_TOP - consts.PF_BOTTOM, 0, 0, 0.25f, Color.SteelBlue);
         }
 
         void GameLevels_LevelComplete(object sender, int value)
@@ -106,7 +106,6 @@ namespace velbevel
                 return;
             }
 
-            ge.Camera.Update(0, 0);
             ge.GameLevels.Update();
             score = ge.SpaceGuard.Score;
 
