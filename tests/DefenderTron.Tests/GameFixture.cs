@@ -22,9 +22,15 @@ namespace DefenderTron.Tests
             Main.RunOneFrame();
         }
 
+        /// <summary>The save file; its folder is made so a first test may delete or write it.</summary>
         public static string SaveFile
         {
-            get { return Path.Combine(Environment.GetEnvironmentVariable("DEFENDERTRON_SAVE_DIR"), "StorageDemoVelbevel", "savegame.dat"); }
+            get
+            {
+                string folder = Path.Combine(Environment.GetEnvironmentVariable("DEFENDERTRON_SAVE_DIR"), "StorageDemoVelbevel");
+                Directory.CreateDirectory(folder);
+                return Path.Combine(folder, "savegame.dat");
+            }
         }
 
         public GameEngine Ge

@@ -51,7 +51,6 @@ namespace DefenderTron.Tests
         [InlineData("not a table")]
         public void DoLoadGameFallsBackToTheDefaultScores(string save)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(RunningGame.SaveFile));
             File.Delete(RunningGame.SaveFile);
             if (save != null)
                 File.WriteAllText(RunningGame.SaveFile, save);
