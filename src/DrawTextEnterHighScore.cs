@@ -58,10 +58,9 @@ namespace velbevel
 
             ks = Keyboard.GetState();
 
-            // Releasing either Enter or A counts as a release, and since the pad usually reports A
-            // as up, a press can end within a tick. PlayerNameEntered is rebuilt on every release,
-            // but Click only fires when focus is on Ok.
-            if (enterDown && (ks.IsKeyUp(Keys.Enter) || GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A)))
+            // A press ends once both Enter and A are up again. PlayerNameEntered is rebuilt on
+            // every release, but Click only fires when focus is on Ok.
+            if (enterDown && (ks.IsKeyUp(Keys.Enter) && GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A)))
             {
                 enterDown = false;
 

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Serialization;
+using Microsoft.Xna.Framework.Input;
 using velbevel;
 using Xunit;
 
@@ -19,10 +22,14 @@ namespace DefenderTron.Tests
                 game.DestroyShip();
                 game.DestroyShip();
 
-                DrawTextEnterHighScore entry = game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>().Single();
-                entry.PlayerNameEntered = "ABC";
-                entry.Click(entry, "Back To Menu");
-                game.Frames(1);
+                // Enter held for some frames on Ok, as a player presses it, through the key list
+                // that MonoGame's Keyboard.GetState reads.
+                game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>().Single().HorizontalFocus = 3;
+                List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                keys.Add(Keys.Enter);
+                game.Frames(10);
+                keys.Remove(Keys.Enter);
+                game.Frames(10);
                 Assert.Equal("Title", game.State);
             }
 
@@ -30,13 +37,13 @@ namespace DefenderTron.Tests
             {
                 HiScores saved = (HiScores)new XmlSerializer(typeof(HiScores)).Deserialize(stream);
                 Assert.Equal(10, saved.PlayerScores.Count);
-                Assert.Equal("ABC", saved.PlayerScores[5].Name);
+                Assert.Equal("AAA", saved.PlayerScores[5].Name);
                 Assert.Equal(5500, saved.PlayerScores[5].Score);
             }
 
             using (RunningGame game = new RunningGame())
             {
-                Assert.Equal("ABC", game.Ge.HighScores.PlayerScores[5].Name);
+                Assert.Equal("AAA", game.Ge.HighScores.PlayerScores[5].Name);
             }
             File.Delete(RunningGame.SaveFile);
         }
