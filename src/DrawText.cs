@@ -116,8 +116,8 @@ namespace velbevel
 
             if (!leftDown)
             {
-                // Gamepad A also starts a "mouse" click, but only the left mouse button's release
-                // ends it.
+                // Gamepad A also starts a "mouse" click, which ends once the left mouse button and
+                // A are both up.
                 if (mouse.LeftButton == ButtonState.Pressed || GamePad.GetState(PlayerIndex.One).IsButtonDown(Buttons.A))
                 {
                     leftDown = true;
@@ -128,7 +128,7 @@ namespace velbevel
             {
                 if (leftDown)
                 {
-                    if (mouse.LeftButton != ButtonState.Pressed)
+                    if (mouse.LeftButton != ButtonState.Pressed && GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A))
                     {
                         // A click counts only when the button went down and came back up over the
                         // text, so dragging off the text cancels it.
@@ -256,8 +256,9 @@ namespace velbevel
                     }
 
                     // Characters are drawn one at a time so the typing effect can stop at
-                    // sprayPos. Each advance uses the same font the character was drawn in.
-                    for (int i = 0; i < sprayPos; i++)
+                    // sprayPos, or the end of a shorter text. Each advance uses the same font the
+                    // character was drawn in.
+                    for (int i = 0; i < sprayPos && i < Text.Length; i++)
                     {
                         if (mouseOver && BoldTextOnMouseOver || HasFocus == 1)
                         {

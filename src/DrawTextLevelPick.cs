@@ -33,9 +33,8 @@ namespace velbevel
 
                 // ENTER key.
                 ks = Keyboard.GetState();
-                // Acts on release, not on press. The OR means either Enter up or the A button up
-                // counts as a release.
-                if (enterDown && (ks.IsKeyUp(Keys.Enter) || GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A)))
+                // Acts on release, not on press: once Enter and the A button are both up.
+                if (enterDown && (ks.IsKeyUp(Keys.Enter) && GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A)))
                 {
                     // If it was down and now we detect UP, then.....
                     enterDown = false;

@@ -112,6 +112,7 @@ namespace velbevel
 
         public void Update(GameTime gameTime)
         {
+            currmouse = Mouse.GetState();
             ge.Camera.Update(currmouse.X, currmouse.Y);
             ge.GameLevels.Update();
         }

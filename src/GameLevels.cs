@@ -302,16 +302,24 @@ namespace velbevel
             Levels.Clear();
             LevelTick = 0;
             currentLevelIndex = 0;
+            NumBaddies = 0;
+            BaddiesDestroyed = 0;
             waitTutorialEvent = false;
             level.Clear();
             string temp2;
             // Each line is read with ReadLine. The EndOfStream test matters only once ReadLine has
             // already returned null.
-            while ((temp2 = sr.ReadLine()) != null || !sr.EndOfStream)
+            try
             {
-                ProcessLevelLine(click, temp2);
+                while ((temp2 = sr.ReadLine()) != null || !sr.EndOfStream)
+                {
+                    ProcessLevelLine(click, temp2);
+                }
             }
-            sr.Close();
+            finally
+            {
+                sr.Close();
+            }
         }
 
         private void ProcessLevelLine(StringDelegate click, string line)
@@ -647,14 +655,14 @@ namespace velbevel
             if(st.Contains(".."))
             {
                 var range = st.Split(new string[]{".."}, StringSplitOptions.None);
-                float lower = float.Parse(range[0]);
-                float higher = float.Parse(range[1]);
+                float lower = float.Parse(range[0], System.Globalization.CultureInfo.InvariantCulture);
+                float higher = float.Parse(range[1], System.Globalization.CultureInfo.InvariantCulture);
                 // "a..b" gives a uniform random float between a and b. For example, "2..4" with a
                 // draw of 0.25 gives 2 + 0.25*2 = 2.5.
                 r = lower + (float)Utils.random.inst.rand.NextDouble() * (higher - lower);
             }
             else
-                r = float.Parse(st);
+                r = float.Parse(st, System.Globalization.CultureInfo.InvariantCulture);
             return r;
         }
 

@@ -85,10 +85,10 @@ namespace velbevel
             }
             else
             {
-                // Everything below acts on release, and is judged by the mouse button only.
+                // Everything below acts on release, once the mouse button and pad A are both up.
                 if (leftDown)
                 {
-                    if (mouse.LeftButton != ButtonState.Pressed)
+                    if (mouse.LeftButton != ButtonState.Pressed && GamePad.GetState(PlayerIndex.One).IsButtonUp(Buttons.A))
                     {
                         // Up and down use where the cursor is at release, not where the press
                         // began.

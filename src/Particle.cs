@@ -59,7 +59,7 @@ namespace velbevel
             if (colour.A >= 4)
                 colour.A -= 4;
             else
-                colour.A -= 0;
+                colour.A = 0;
 
 
           

@@ -150,8 +150,9 @@ namespace velbevel
                     Velocity = 0.4f;
                     Vector3 X = Position;
                     int newHeading = heading;
-                    // Birth movement uses 0.4 × 0.04 = 0.016 units a frame. Velocity keeps the
-                    // value 0.4 from then on and is used after birth.
+                    // As with the other Geometrons, the birth step of 0.4 × 0.04 only turns the
+                    // model toward the waypoint; Position stays. Velocity keeps the value 0.4 from
+                    // then on and is used after birth.
                     CalcNewPositionAndHeading(Position, WayPoints[0], heading, Velocity * 0.04f, ref X, ref newHeading);
 
                     // we want the rotation to traverse the 0/360 discontinuity, thus the calculation above - what it does will mean

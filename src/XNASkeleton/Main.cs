@@ -234,7 +234,7 @@ namespace XNASkeleton
         {
             // ask for a storage device once and load the saved high scores from it
 
-            if (!Guide.IsVisible && GameLoadRequested)
+            if (!Guide.IsVisible && GameLoadRequested && result == null)
             {
                 result = StorageDevice.BeginShowSelector(PlayerIndex.One, null, null);
             }
@@ -365,6 +365,7 @@ namespace XNASkeleton
 
         private void DoLoadGame(StorageDevice device)
         {
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -377,7 +378,7 @@ namespace XNASkeleton
                 string filename = "savegame.dat";
 
                 // Open the file.
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                stream = container.OpenFile(filename, FileMode.Open);
 
                 // Read the data from the file.
                 XmlSerializer serializer = new XmlSerializer(typeof(HiScores));
@@ -401,6 +402,8 @@ namespace XNASkeleton
             }
             catch
             {
+                if (stream != null)
+                    stream.Close();
                 ge.HighScores = new HiScores();
                 ge.HighScores.DefaultScores();
             }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using velbevel;
 using Xunit;
 
@@ -31,6 +33,15 @@ namespace DefenderTron.Tests
                 Directory.CreateDirectory(folder);
                 return Path.Combine(folder, "savegame.dat");
             }
+        }
+
+        /// <summary>
+        /// The keys that MonoGame's Keyboard.GetState reports as down; a test holds a key as a
+        /// player does by adding it here for some frames.
+        /// </summary>
+        public static List<Keys> HeldKeys
+        {
+            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
         public GameEngine Ge

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Input;
 using velbevel;
@@ -22,13 +20,11 @@ namespace DefenderTron.Tests
                 game.DestroyShip();
                 game.DestroyShip();
 
-                // Enter held for some frames on Ok, as a player presses it, through the key list
-                // that MonoGame's Keyboard.GetState reads.
+                // Enter held for some frames on Ok, as a player presses it.
                 game.Ge.CurrentLevel.LevelItems.OfType<DrawTextEnterHighScore>().Single().HorizontalFocus = 3;
-                List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                keys.Add(Keys.Enter);
+                RunningGame.HeldKeys.Add(Keys.Enter);
                 game.Frames(10);
-                keys.Remove(Keys.Enter);
+                RunningGame.HeldKeys.Remove(Keys.Enter);
                 game.Frames(10);
                 Assert.Equal("Title", game.State);
             }

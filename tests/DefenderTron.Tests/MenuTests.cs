@@ -1,4 +1,5 @@
 using System.IO;
+using Microsoft.Xna.Framework.Input;
 using velbevel;
 using Xunit;
 
@@ -30,6 +31,21 @@ namespace DefenderTron.Tests
             {
                 game.ClickTitle(label);
                 Assert.Equal(state, game.State);
+            }
+        }
+
+        [Fact]
+        public void EnterOnPlayStartsLevelOneOnceItIsReleased()
+        {
+            using (RunningGame game = new RunningGame())
+            {
+                RunningGame.HeldKeys.Add(Keys.Enter);
+                game.Frames(10);
+                Assert.Equal("Title", game.State);
+                RunningGame.HeldKeys.Remove(Keys.Enter);
+                game.Frames(2);
+                Assert.Equal("Game", game.State);
+                Assert.Equal("Level 1", game.Ge.CurrentLevel.Name);
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
@@ -33,6 +34,39 @@ namespace DefenderTron.Tests
                 Assert.All(items.Take(4), i => Assert.InRange(i.Position.Y, 2f, 3f));
                 Assert.True(items.Take(4).Select(i => i.Position.X).Distinct().Count() > 1);
                 Assert.Equal("b", items[4].Text);
+            }
+        }
+
+        [Fact]
+        public void DecimalsAreReadWithAPointWhateverTheCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (RunningGame game = new RunningGame())
+                {
+                    Blob3D item = Load(game, "drawtext;text=a;pos=1.5,-2.25,0;vel=0.5").CurrentLevel.LevelItems[0];
+                    Assert.Equal(new Vector3(1.5f, -2.25f, 0), item.Position);
+                    Assert.Equal(0.5f, item.Velocity);
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ATextWithNothingOrLessToShowThanItTypedIsDrawn()
+        {
+            using (RunningGame game = new RunningGame())
+            {
+                GameLevels levels = Load(game, "drawtext;pos=0,0,0", "drawtext;text=typed out;pos=0,2,0");
+                game.Frames(60);
+                levels.CurrentLevel.LevelItems[1].Text = "short";
+                game.Frames(2);
+                Assert.True(levels.CurrentLevel.LevelItems.All(i => i.Active));
             }
         }
 
@@ -100,11 +134,15 @@ namespace DefenderTron.Tests
             {
                 string file = Path.GetTempFileName();
                 File.WriteAllText(file, "From file\ndrawtext;text=a\nrepeat 2\ndrawtext;text=b\n");
-                GameLevels levels = game.Ge.GameLevels;
+                // Counts left by an earlier level.
+                GameLevels levels = Load(game, "drawtext;numbaddies=2");
+                levels.BaddiesDestroyed = 2;
                 levels.LoadLevelFromFile(file, null);
                 File.Delete(file);
 
                 Assert.Equal("From file", levels.CurrentLevel.Name);
+                Assert.Equal(0, levels.NumBaddies);
+                Assert.Equal(0, levels.BaddiesDestroyed);
                 Assert.Equal(new[] { "a", "b", "b" }, levels.CurrentLevel.LevelItems.Select(i => i.Text));
                 levels.ResetCurrentLevel();
                 Assert.Equal(new[] { "a", "b" }, levels.CurrentLevel.LevelItems.Select(i => i.Text));
