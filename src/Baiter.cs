@@ -206,9 +206,9 @@ namespace velbevel
                         // so the Baiter turns toward the player but does not move during birth.
                         CalcNewPositionAndHeading(this.Position, this.WayPoints[0], this.heading, Velocity * 0.04f, ref newPos, ref newHead);
 
-                        // Converts degrees to radians (0.017453292 ≈ π/180), with a -90° offset so
-                        // heading 0 matches the model's orientation.
-                        Rotation.Z = - MathHelper.PiOver2 + newHead * 0.017453292f;
+                        // Converts degrees to radians, with a -90° offset so heading 0 matches the
+                        // model's orientation.
+                        Rotation.Z = - MathHelper.PiOver2 + newHead * Utils.RADIANS_PER_DEGREE;
                     }
                 }
 

@@ -117,7 +117,7 @@ namespace velbevel
                             float wantedHeading = Utils.VectorToAngle(Position, spaceGuard.Position);
                             // Same 6 degree alignment window as Lander, but only 100 consecutive
                             // ticks are needed to drop a bomb.
-                            if (Math.Abs(Rotation.Z - wantedHeading) < 0.10471975511965978)
+                            if (Math.Abs(Rotation.Z - wantedHeading) < 6 * (Math.PI / 180))
                             {
                                 spaceGuardLinedUp++;
 
@@ -197,7 +197,7 @@ namespace velbevel
                         int head = heading;
 
                         CalcNewPositionAndHeading(Position, WayPoints[0], heading, Velocity * 0.04f, ref pos, ref head);
-                        Rotation.Z = -1.5707964f + (head * 0.017453292f);
+                        Rotation.Z = -MathHelper.PiOver2 + (head * Utils.RADIANS_PER_DEGREE);
                     }
                 }
 

@@ -189,7 +189,7 @@ namespace velbevel
                             float wantedHeading = Utils.VectorToAngle(Position, spaceGuard.Position);
                             // Tolerance is 0.1047 radians, which is 6 degrees, between the facing
                             // and the direction to the player.
-                            if (Math.Abs(Rotation.Z - wantedHeading) < 0.10471975511965978)
+                            if (Math.Abs(Rotation.Z - wantedHeading) < 6 * (Math.PI / 180))
                             {
                                 spaceGuardLinedUp++;
 
@@ -266,7 +266,7 @@ namespace velbevel
                         CalcNewPositionAndHeading(Position, WayPoints[0], heading, Velocity * 0.04f, ref pos, ref head);
                         // Converts the heading in degrees to radians, offset by minus 90 degrees.
                         // For example, heading 90 gives 0.
-                        Rotation.Z = -1.5707964f + (head * 0.017453292f);
+                        Rotation.Z = -MathHelper.PiOver2 + (head * Utils.RADIANS_PER_DEGREE);
                     }
                 }
 
