@@ -61,15 +61,13 @@ namespace velbevel
         {
             if (Active)
             {
-                Blob3D bl;
                 switch (Action)
                 {
                     // setdestr sets a destination relative to each matched item: its own position
                     // plus this command's Position. Old waypoints are cleared first.
                     case "setdestr":
-                        foreach (Blob3D level in Level.LevelItems)
+                        foreach (Blob3D bl in Level.LevelItems)
                         {
-                            bl = level;
                             // A bullet added to LevelItems during this loop would invalidate the
                             // foreach enumerator.
                             if (PartMatch(bl.Name))
@@ -83,9 +81,8 @@ namespace velbevel
                         break;
                     // setdest sends every matched item to this command's absolute Position.
                     case "setdest":
-                        foreach (Blob3D level in Level.LevelItems)
+                        foreach (Blob3D bl in Level.LevelItems)
                         {
-                            bl = level;
                             if (PartMatch(bl.Name))
                             {
                                 bl.WayPoints.Clear();

@@ -39,7 +39,7 @@ namespace velbevel
                     // If it was down and now we detect UP, then.....
                     enterDown = false;
                     // Overwritten before the branch below, so the branch only sees focus 1.
-                    HorizontalFocus = 1; // Reset hz focus so hole text is focused.
+                    HorizontalFocus = 1; // Reset hz focus so the whole text is focused.
 
                     if (click != null)
                     {

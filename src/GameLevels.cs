@@ -306,14 +306,14 @@ namespace velbevel
             BaddiesDestroyed = 0;
             waitTutorialEvent = false;
             level.Clear();
-            string temp2;
+            string line;
             // Each line is read with ReadLine. The EndOfStream test matters only once ReadLine has
             // already returned null.
             try
             {
-                while ((temp2 = sr.ReadLine()) != null || !sr.EndOfStream)
+                while ((line = sr.ReadLine()) != null || !sr.EndOfStream)
                 {
-                    ProcessLevelLine(click, temp2);
+                    ProcessLevelLine(click, line);
                 }
             }
             finally

@@ -33,9 +33,7 @@ namespace velbevel
             : base(ge)
         {
             Radius = 1.0f;
-            // Score value reuses the birth length constant, so changing BIRTH_TICK_MAX also
-            // changes the points awarded.
-            this.ScoreValue = BIRTH_TICK_MAX;
+            this.ScoreValue = 100;
             ModelScale = 0.02f;
             heading = Utils.RandomInt(0, 359);
 
@@ -52,7 +50,7 @@ namespace velbevel
         /// Claims the first active humanoid not already locked, so no two landers chase the same
         /// one. Does nothing if none is free.
         /// </summary>
-        private void GetHumandoid()
+        private void GetHumanoid()
         {
             foreach (Blob3D itm in ge.GameLevels.CurrentLevel.LevelItems)
             {
@@ -150,7 +148,7 @@ namespace velbevel
                             // lock humanoids on their first tick.
                             if (Utils.RandomInt(0, 10) == 0)
                             {
-                                GetHumandoid();
+                                GetHumanoid();
                             }
                         }
                         else

@@ -1,4 +1,4 @@
-#region File Description
+#region Using Statements
 
 using System;
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
-#endregion //using
+#endregion //Using Statements
 
 namespace velbevel
 {
@@ -198,7 +198,7 @@ namespace velbevel
         public void DrawParticleLine(Matrix viewMatrix, Matrix projectionMatrix)
         {
             ge.Sprites.Begin(SpriteSortMode.FrontToBack, BlendState.Additive);
-            int activeParticles = 0;
+            int vertexCount = 0;
 
             Particle p;
             LinkedListNode<Particle> node = this.activeParticles.First;
@@ -217,15 +217,15 @@ namespace velbevel
                         p.Update();
 
                         //particisize..
-                        particleLineVertices[activeParticles].Position = p.pos;
-                        particleLineVertices[activeParticles].Color = p.colour;
+                        particleLineVertices[vertexCount].Position = p.pos;
+                        particleLineVertices[vertexCount].Color = p.colour;
 
-                        ++activeParticles;
+                        ++vertexCount;
 
-                        particleLineVertices[activeParticles].Position = (p.pos - (p.heading * p.Length));
-                        particleLineVertices[activeParticles].Color = p.colour;
+                        particleLineVertices[vertexCount].Position = (p.pos - (p.heading * p.Length));
+                        particleLineVertices[vertexCount].Color = p.colour;
 
-                        ++activeParticles;
+                        ++vertexCount;
 
                         Vector3 projPoint = ge.Device.Viewport.Project(p.pos, ge.Camera.Projection, ge.Camera.View, Matrix.Identity);
                         Vector2 screenPos = Vector2.Zero;
@@ -259,7 +259,7 @@ namespace velbevel
         public void Draw(Vector3 position, Matrix viewMatrix, Matrix projectionMatrix)
         {
             ge.Sprites.Begin(SpriteSortMode.FrontToBack, BlendState.Additive);
-            int activeParticles = 0;
+            int vertexCount = 0;
 
             Particle p;
             LinkedListNode<Particle> node = this.activeParticles.First;
@@ -277,16 +277,16 @@ namespace velbevel
                         // scrolling scene.
                         p.pos.X += delta;
 
-                        particleVertices[activeParticles].Position = p.pos;
+                        particleVertices[vertexCount].Position = p.pos;
 
                         // Each frame the colour is multiplied by 0.95, so after 20 frames about
                         // 36% is left. Byte truncation means each channel eventually reaches 0.
                         p.colour.R = (byte)(p.colour.R * 0.95f);
                         p.colour.G = (byte)(p.colour.G * 0.95f);
                         p.colour.B = (byte)(p.colour.B * 0.95f);
-                        particleVertices[activeParticles].Color = p.colour;
+                        particleVertices[vertexCount].Color = p.colour;
 
-                        ++activeParticles;
+                        ++vertexCount;
 
                         p.Scale -= p.ActiveTicks;
                         if (p.Scale < 0)

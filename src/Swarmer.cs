@@ -148,12 +148,12 @@ namespace velbevel
                 if (WayPoints.Count > 0)
                 {
                     Velocity = 0.4f;
-                    Vector3 X = Position;
+                    Vector3 newPos = Position;
                     int newHeading = heading;
                     // As with the other Geometrons, the birth step of 0.4 × 0.04 only turns the
                     // model toward the waypoint; Position stays. Velocity keeps the value 0.4 from
                     // then on and is used after birth.
-                    CalcNewPositionAndHeading(Position, WayPoints[0], heading, Velocity * 0.04f, ref X, ref newHeading);
+                    CalcNewPositionAndHeading(Position, WayPoints[0], heading, Velocity * 0.04f, ref newPos, ref newHeading);
 
                     // we want the rotation to traverse the 0/360 discontinuity, thus the calculation above - what it does will mean
                     // that rotating a model will take deterministic amounts of time between headings
@@ -218,13 +218,13 @@ namespace velbevel
             ge.Device.BlendState = BlendState.Opaque;
             ge.Device.DepthStencilState = DepthStencilState.Default;
 
-            string tempName = "swarmer";
+            string modelName = "swarmer";
             if (hit > 0)
             {
                 hit--;
                 if (drawModel)
                 {
-                    ge.ModelCache.DrawModel(tempName,
+                    ge.ModelCache.DrawModel(modelName,
                         Position,
                         ModelScale * modelScaleTick,
                         Vector3.Zero,
@@ -235,7 +235,7 @@ namespace velbevel
             {
                 if (drawModel)
                 {
-                    ge.ModelCache.DrawModel(tempName,
+                    ge.ModelCache.DrawModel(modelName,
                         Position,
                         ModelScale * modelScaleTick,
                         Vector3.Zero,
