@@ -31,7 +31,7 @@ namespace velbevel
             float fieldOfView = MathHelper.PiOver4;
             // The aspect ratio is read once at construction, so the projection becomes stale if
             // the viewport is resized later.
-            float aspectRatio = graphics.GraphicsDevice.Viewport.AspectRatio; ;
+            float aspectRatio = graphics.GraphicsDevice.Viewport.AspectRatio;
             float nearClipPlane = 0.5f;
             float farClipPlane = 1000.0f;
 
@@ -59,12 +59,12 @@ namespace velbevel
 
             // Create 2 positions in screenspace using the cursor position. 0 is as
             // close as possible to the camera, 1 is as far away as possible.
-            nearsource.X = (float)mouseX;
-            nearsource.Y = (float)mouseY;
+            nearsource.X = mouseX;
+            nearsource.Y = mouseY;
             nearsource.Z = 0f;
 
-            farsource.X = (float)mouseX;
-            farsource.Y = (float)mouseY;
+            farsource.X = mouseX;
+            farsource.Y = mouseY;
             farsource.Z = 1f;
 
             // Identity times identity is identity; Unproject only needs a world matrix here, not a

@@ -15,11 +15,6 @@ namespace velbevel
 
         public string Action;
 
-        public CommandAction()
-        {
-            Name = Name;
-        }
-
         public override void Draw()
         {
             // no visual

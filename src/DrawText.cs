@@ -223,7 +223,7 @@ namespace velbevel
             if (ge.TitleCursor != null)
             {
                 return ge.TitleCursor.Position.X > this.Position.X
-                       && ge.TitleCursor.Position.X < this.Position.X + ((float)this.Text.Length * 1f)
+                       && ge.TitleCursor.Position.X < this.Position.X + (this.Text.Length * 1f)
                        && ge.TitleCursor.Position.Y < this.Position.Y
                        && ge.TitleCursor.Position.Y > this.Position.Y - 2.4f;
             }

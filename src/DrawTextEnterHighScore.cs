@@ -33,9 +33,6 @@ namespace velbevel
         /// </summary>
         bool enterDown = false;
 
-        int levelOffset = 0;
-        int maxLevelOffset = 4;
-
         char[] letters = new char[]{
                           'A','B','C','D','E','F','G','H','I','J',
                           'K','L','M','N','O','P','Q','R','S','T',
@@ -205,8 +202,7 @@ namespace velbevel
                 // focused letter.
                 float increment = 50f;
 
-                int i = 0;
-                for (i = 0; i < 3; i++)
+                for (int i = 0; i < 3; i++)
                 {
                     if (i == this.HorizontalFocus)
                     {
@@ -226,7 +222,7 @@ namespace velbevel
                             new Vector2(v3pos.X, v3pos.Y), Color.Yellow);
                     }
 
-                    v3pos.X = v3pos.X + (increment * 1);
+                    v3pos.X = v3pos.X + increment;
 
                 }
 

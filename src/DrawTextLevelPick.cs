@@ -119,7 +119,7 @@ namespace velbevel
                 else
                 {
                     // Left is checked first, so holding both directions counts as left.
-                    if (ks.IsKeyDown(Keys.Left) || GamePad.GetState(PlayerIndex.One).DPad.Left > 0 || GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.X < 0)
+                    if (ks.IsKeyDown(Keys.Left) || GamePad.GetState(PlayerIndex.One).DPad.Left == ButtonState.Pressed || GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.X < 0)
                     {
                         // It is down but we are waiting for UP from the above
                         // code as this method is invoked every Update().
@@ -127,7 +127,7 @@ namespace velbevel
                         navKeyDown = Keys.Left;
                         navigationKeyDown = true;
                     }
-                    else if (ks.IsKeyDown(Keys.Right) || GamePad.GetState(PlayerIndex.One).DPad.Right > 0 || GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.X > 0)
+                    else if (ks.IsKeyDown(Keys.Right) || GamePad.GetState(PlayerIndex.One).DPad.Right == ButtonState.Pressed || GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.X > 0)
                     {
                         // It is down but we are waiting for UP from the above
                         // code as this method is invoked every Update().

@@ -69,7 +69,7 @@ namespace velbevel
             source = new Rectangle(0, 0, logo.Width, logo.Height);
             // The logo fills the full display width and the top quarter of its height, e.g.
             // 1280x720 gives a 1280x180 strip.
-            dest = new Rectangle(0, 0, ge.Device.Adapter.CurrentDisplayMode.Width, (int)ge.Device.Adapter.CurrentDisplayMode.Height / 4);
+            dest = new Rectangle(0, 0, ge.Device.Adapter.CurrentDisplayMode.Width, ge.Device.Adapter.CurrentDisplayMode.Height / 4);
         }
 
         /// <summary>
@@ -164,18 +164,11 @@ namespace velbevel
                 textColor.B -= 20;
             }
 
-            Vector3 posPlay = ge.Device.Viewport.Project(Position, ge.Camera.Projection, ge.Camera.View, Matrix.Identity);
-
-            Vector3 posLevelSelect = ge.Device.Viewport.Project(Position, ge.Camera.Projection, ge.Camera.View, Matrix.Identity);
-
             ge.Sprites.End();
 
             Cursor.Position.Z = 0;
-            Vector3 cursPos = ge.Device.Viewport.Project(Cursor.Position, ge.Camera.Projection, ge.Camera.View, Matrix.Identity);
 
             mouse = Mouse.GetState();
-          Vector2 mousePos = new Vector2(0, 0);
-           float a = 0f;
 
 
         }
@@ -199,7 +192,6 @@ namespace velbevel
                 Vector3 cursPos = ge.Device.Viewport.Project(Cursor.Position, ge.Camera.Projection, ge.Camera.View, Matrix.Identity);
 
                 mouse = Mouse.GetState();
-                Vector2 mousePos = new Vector2(0, 0);
 
                 if (MouseOverChar(cursPos, posPlay.X, posPlay.Y))
                 {

@@ -171,12 +171,12 @@ namespace velbevel
                     foreach (Blob3D item in ge.CurrentLevel.LevelItems)
                     {
                         DrawText itm = item as DrawText;
-                        if (itm != null && (itm is DrawText || itm is DrawTextLevelPick))
+                        if (itm != null)
                         {
-                            if ((itm as DrawText).Focus > maxFocus)
-                                maxFocus = (itm as DrawText).Focus;
-                            if ((itm as DrawText).HasFocus == 1)
-                                focusedItem = itm as DrawText;
+                            if (itm.Focus > maxFocus)
+                                maxFocus = itm.Focus;
+                            if (itm.HasFocus == 1)
+                                focusedItem = itm;
                         }
                     }
 
@@ -204,12 +204,12 @@ namespace velbevel
                         foreach (Blob3D item in ge.CurrentLevel.LevelItems)
                         {
                             DrawText itm = item as DrawText;
-                            if (itm != null && (itm is DrawText || itm is DrawTextLevelPick))
+                            if (itm != null)
                             {
-                                if ((itm as DrawText).Focus == newFocus)
+                                if (itm.Focus == newFocus)
                                 {
                                     focusedItem.HasFocus = 0;
-                                    (itm as DrawText).HasFocus = 1;
+                                    itm.HasFocus = 1;
                                     break;
                                 }
                             }
@@ -420,7 +420,7 @@ namespace velbevel
             string paramName = GetName(param).ToLower();
             string paramValue = GetValue(param);
 
-            switch (paramName.ToLower())
+            switch (paramName)
             {
                 case "numbaddies":
                     // NumBaddies is a total for the level, not per item. The last line that sets
@@ -466,7 +466,7 @@ namespace velbevel
                     {
                         (levelItem as DrawText).Duration = Convert.ToInt32(paramValue);
                     }
-                    catch(Exception e)
+                    catch(Exception)
                     {
                         (levelItem as DrawText).Duration = -1;
                         (levelItem as DrawText).EventText = paramValue;
@@ -477,7 +477,7 @@ namespace velbevel
                     {
                         (levelItem as DrawText).Fixed = Convert.ToInt32(paramValue);
                     }
-                    catch(Exception E)
+                    catch(Exception)
                     {
                         (levelItem as DrawText).Fixed = 0;
                     }
@@ -493,7 +493,7 @@ namespace velbevel
                     (levelItem as DrawText).Delayed = Convert.ToInt32(paramValue);
                     return;
                 case "drawcursor":
-                    (levelItem as DrawText).DrawCursor = (paramValue != "0" ? true : false);
+                    (levelItem as DrawText).DrawCursor = paramValue != "0";
                     return;
                 case "flashduration":
                     (levelItem as DrawText).FlashDuration = Convert.ToInt32(paramValue);

@@ -56,9 +56,9 @@ namespace velbevel
             {
                 if (itm is Humanoid)
                 {
-                    if ((itm as Humanoid).Active && !(itm as Humanoid).LockedByLander)
+                    if (itm.Active && !(itm as Humanoid).LockedByLander)
                     {
-                        humanoid = (itm as Humanoid);
+                        humanoid = itm as Humanoid;
                         // Set at once so later landers in the same frame skip this humanoid.
                         humanoid.LockedByLander = true;
                         break;

@@ -181,7 +181,7 @@ namespace velbevel
                 // to 0 over tick frames. For example, tick 20 gives 0.05 per frame. A tick of 0 or
                 // less gives 1, so the point is gone after one frame.
                 if (tick > 0)
-                    p.ActiveTicks = 1f / (tick/1);
+                    p.ActiveTicks = 1f / tick;
                 else
                     p.ActiveTicks = 1;
 
@@ -229,11 +229,6 @@ namespace velbevel
 
                         Vector3 projPoint = ge.Device.Viewport.Project(p.pos, ge.Camera.Projection, ge.Camera.View, Matrix.Identity);
                         Vector2 screenPos = Vector2.Zero;
-                        screenPos.X = projPoint.X;
-                        screenPos.Y = projPoint.Y;
-
-                        screenPos.X = (screenPos.X - (glow.Width * p.GlowScale / 2));
-                        screenPos.Y = (screenPos.Y - (glow.Height * p.GlowScale / 2));
                         screenPos.X = projPoint.X;
                         screenPos.Y = projPoint.Y;
 

@@ -33,10 +33,8 @@ namespace velbevel
             // draw all the targets first are little green blips.
             for (int i = 0; i < ge.CurrentLevel.LevelItems.Count; i++)
             {
-                Blob3D ele = ge.GameLevels.CurrentLevel.LevelItems[i] as Blob3D;
+                Blob3D ele = ge.GameLevels.CurrentLevel.LevelItems[i];
 
-                // Each item is cast with "as", so any LevelItems entry that is not a Blob3D comes
-                // back null and throws here.
                 if (ele.Active && ele is Geometron)
                 {
                     if ((ele as Geometron).IsRadarVisible)

@@ -12,11 +12,6 @@ namespace velbevel
     {
         public int Value;
 
-        public SetMassLimit()
-        {
-            Name = Name;
-        }
-
         public override void Draw()
         {
             // no visual

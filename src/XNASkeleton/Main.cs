@@ -83,12 +83,6 @@ namespace XNASkeleton
 
         void graphics_PreparingDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
         {
-            PresentationParameters pp = e.GraphicsDeviceInformation.PresentationParameters;
-            int q = 0;
-
-            // Look at the default adapter
-            GraphicsAdapter adapter = e.GraphicsDeviceInformation.Adapter;
-            SurfaceFormat format = adapter.CurrentDisplayMode.Format;
         }
 
         protected override void Initialize()
@@ -268,7 +262,6 @@ namespace XNASkeleton
                     if (stateChanged)
                     {
                         ge.Camera.Reset();
-                        gameIntro = null;
                         gameIntro = new GameIntro(ge);
                         gameIntro.Title += new StringDelegate(play_Title);
                     }
